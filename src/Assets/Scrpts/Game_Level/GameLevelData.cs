@@ -143,7 +143,7 @@ namespace Scrpts.Game_Level
                 return;
             }
 
-            int filesCount = new System.IO.DirectoryInfo(GetFolderPath(GameGridPath)).GetFiles().Length / 2;
+            int filesCount = new System.IO.DirectoryInfo(GetFolderPath(GameGridPath)).GetFiles().Length;
 
             if (filesCount <= 0)
             {
@@ -185,7 +185,7 @@ namespace Scrpts.Game_Level
                 return data;
             }
 
-            int filesCount = new System.IO.DirectoryInfo(GetFolderPath(GameGridPath)).GetFiles().Length / 2;
+            int filesCount = new System.IO.DirectoryInfo(GetFolderPath(GameGridPath)).GetFiles().Length;
 
             if (filesCount <= 0)
             {
@@ -229,7 +229,7 @@ namespace Scrpts.Game_Level
                 return;
             }
 
-            int filesCount = new System.IO.DirectoryInfo(GetFolderPath(InventoryGridPath)).GetFiles().Length / 2;
+            int filesCount = new System.IO.DirectoryInfo(GetFolderPath(InventoryGridPath)).GetFiles().Length;
 
             if (filesCount <= 0)
             {
@@ -271,7 +271,7 @@ namespace Scrpts.Game_Level
                 return data;
             }
 
-            int filesCount = new System.IO.DirectoryInfo(GetFolderPath(InventoryGridPath)).GetFiles().Length / 2;
+            int filesCount = new System.IO.DirectoryInfo(GetFolderPath(InventoryGridPath)).GetFiles().Length;
 
             if (filesCount <= 0)
             {

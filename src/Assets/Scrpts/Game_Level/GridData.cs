@@ -3,6 +3,38 @@ using UnityEngine;
 namespace Scrpts.Game_Level
 {
     [System.Serializable]
+    public class GridData
+    {
+        public RowData[] Rows;
+
+        protected GridData(int rowsCount, int cellsCount)
+        {
+            Rows = new RowData[rowsCount];
+
+            for (int i = 0; i < Rows.Length; i++)
+            {
+                Rows[i] = new RowData(cellsCount);
+            }
+        }
+    }
+
+    [System.Serializable]
+    public class GameGridData : GridData
+    {
+        public GameGridData() : base(6, 8)
+        {
+        }
+    }
+
+    [System.Serializable]
+    public class GameInventoryData : GridData
+    {
+        public GameInventoryData() : base(2, 4)
+        {
+        }
+    }
+
+    [System.Serializable]
     public class RowData
     {
         public CellData[] Cells;
@@ -16,6 +48,28 @@ namespace Scrpts.Game_Level
                 Cells[i] = new CellData();
             }
         }
+    }
+
+    [System.Serializable]
+    public class CellData
+    {
+        public ObjectType ObjectType;
+        public LaserData LaserObject;
+        public MirrorData MirrorObject;
+    }
+
+    public enum ObjectType
+    {
+        None,
+        Laser,
+        Mirror
+    }
+
+    public enum MirrorType
+    {
+        Single,
+        Double,
+        Splitter
     }
 
     [System.Serializable]
