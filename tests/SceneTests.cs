@@ -82,6 +82,11 @@ public class SceneTests : DataFolder
         Assert.Equal(ObjectType.None, level.gridData.Rows[2].Cells[1].ObjectType);
         Assert.Equal(ObjectType.None, level.gridData.Rows[1].Cells[3].ObjectType);
         Assert.Equal(new Vector2Int(2, 1), level.inventoryData.Rows[1].Cells[2].LaserObject.Position);
+
+        scene.Run("put mirror 0 grid 0 0");
+        Assert.Equal(Screen((1, "M......."), (9, "..L.")), scene.Run("drag inventory 2 1 grid 0 0"));
+        Assert.Equal(ObjectType.Mirror, level.gridData.Rows[0].Cells[0].ObjectType);
+        Assert.Equal(ObjectType.Laser, level.inventoryData.Rows[1].Cells[2].ObjectType);
     }
 
     [Fact]

@@ -24,7 +24,9 @@ namespace Scrpts.UI.Drag___Drop_System
 
         public void OnPointerUp(PointerEventData eventData)
         {
-            var cell = IsCell(eventData?.pointerEnter) ? eventData.pointerEnter.transform : StartCell;
+            var cell = IsCell(eventData?.pointerEnter) && eventData.pointerEnter.transform.childCount == 0
+                ? eventData.pointerEnter.transform
+                : StartCell;
             transform.SetParent(cell);
             transform.position = cell.position;
             type = cell.parent.parent.GetComponent<PanelUIExtension>().type;
