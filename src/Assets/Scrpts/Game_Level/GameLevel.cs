@@ -197,11 +197,11 @@ namespace Scrpts.Game_Level
             List<LaserRenderer> lasers = new();
             List<MirrorRenderer> mirrors = new();
 
-            var gameGridData = GameLevelDatas[GameLevelIndex].inventoryData;
+            var inventoryData = GameLevelDatas[GameLevelIndex].inventoryData;
 
-            for (var i = 0; i < gameGridData.Rows.Length; i++)
+            for (var i = 0; i < inventoryData.Rows.Length; i++)
             {
-                var row = gameGridData.Rows[i];
+                var row = inventoryData.Rows[i];
                 for (var j = 0; j < row.Cells.Length; j++)
                 {
                     var cell = row.Cells[j];
@@ -280,11 +280,11 @@ namespace Scrpts.Game_Level
             item.LaserObject = null;
         }
 
-        private void UpdateLaserData(Vector2Int Position, Vector3 WorldPosition, Vector3 Rotation, Color LaserColor, bool IsOnGrd, bool IsOnInventory)
+        private void UpdateLaserData(Vector2Int Position, Vector3 WorldPosition, Vector3 Rotation, Color LaserColor, bool IsOnGrid, bool IsOnInventory)
         {
             Debug.Log($"{Position.ToString()} Sync Laser Position");
             
-            if (IsOnGrd)
+            if (IsOnGrid)
             {
                 UpdateLaserDataGrid(Position, WorldPosition, Rotation, LaserColor);
             }
@@ -331,11 +331,11 @@ namespace Scrpts.Game_Level
             item.LaserObject = data;
         }
 
-        private void UpdateMirrorData(Vector2Int Position, Vector3 WorldPosition, Vector3 Rotation, MirrorType MirrorType, bool IsOnGrd, bool IsOnInventory)
+        private void UpdateMirrorData(Vector2Int Position, Vector3 WorldPosition, Vector3 Rotation, MirrorType MirrorType, bool IsOnGrid, bool IsOnInventory)
         {
             Debug.Log($"{Position.ToString()} Sync Mirror Position");
             
-            if (IsOnGrd)
+            if (IsOnGrid)
             {
                 UpdateMirrorDataGrid(Position, WorldPosition, Rotation, MirrorType);
             }

@@ -113,7 +113,7 @@ namespace Scrpts.Game_Level
                 tempData[i] = new GameLevelData();
             }
             ReadGridData(ref tempData);
-            ReadInvntoryData(ref tempData);
+            ReadInventoryData(ref tempData);
 
             return tempData;
         }
@@ -126,7 +126,7 @@ namespace Scrpts.Game_Level
                 tempData[i] = new GameLevelData();
             }
             tempData = await ReadGridDataAsync(tempData);
-            tempData = await ReadInvntoryDataAsync(tempData);
+            tempData = await ReadInventoryDataAsync(tempData);
 
             return tempData;
         }
@@ -217,7 +217,7 @@ namespace Scrpts.Game_Level
             return data;
         }
         
-        static void ReadInvntoryData(ref GameLevelData[] data)
+        static void ReadInventoryData(ref GameLevelData[] data)
         {
             if (!FileExist(GetFolderPath(InventoryGridPath)))
             {
@@ -253,13 +253,13 @@ namespace Scrpts.Game_Level
                     continue;
                 }
 
-                GameInventoryData gridData = JsonUtility.FromJson<GameInventoryData>(System.IO.File.ReadAllText(path));
+                GameInventoryData inventoryData = JsonUtility.FromJson<GameInventoryData>(System.IO.File.ReadAllText(path));
 
-                data[i].inventoryData = gridData;
+                data[i].inventoryData = inventoryData;
             }
         }
         
-        public static async Task<GameLevelData[]> ReadInvntoryDataAsync(GameLevelData[] data)
+        public static async Task<GameLevelData[]> ReadInventoryDataAsync(GameLevelData[] data)
         {
             if (!FileExist(GetFolderPath(InventoryGridPath)))
             {
@@ -295,9 +295,9 @@ namespace Scrpts.Game_Level
                     continue;
                 }
 
-                GameInventoryData gridData = JsonUtility.FromJson<GameInventoryData>(await System.IO.File.ReadAllTextAsync(path));
+                GameInventoryData inventoryData = JsonUtility.FromJson<GameInventoryData>(await System.IO.File.ReadAllTextAsync(path));
 
-                data[i].inventoryData = gridData;
+                data[i].inventoryData = inventoryData;
             }
 
             return data;

@@ -39,9 +39,9 @@ namespace Scrpts.Game_Level
     {
         public CellData[] Cells;
 
-        public RowData(int lenght)
+        public RowData(int length)
         {
-            Cells = new CellData[lenght];
+            Cells = new CellData[length];
 
             for (int i = 0; i < Cells.Length; i++)
             {
