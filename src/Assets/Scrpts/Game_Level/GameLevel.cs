@@ -302,15 +302,13 @@ namespace Scrpts.Game_Level
             var item = GameLevelDatas[GameLevelIndex].gridData.Rows[Position.y].Cells[Position.x];
             
             item.ObjectType = ObjectType.Laser;
-            LaserData data = new LaserData
+            item.LaserObject = new LaserData
             {
                 Position = Position,
                 WorldPosition = WorldPosition,
                 Rotation = Rotation,
                 LaserColor = LaserColor
             };
-
-            item.LaserObject = data;
         }
         
         private void UpdateLaserDataInventory(Vector2Int Position, Vector3 WorldPosition, Vector3 Rotation, Color LaserColor)
@@ -320,15 +318,13 @@ namespace Scrpts.Game_Level
             var item = GameLevelDatas[GameLevelIndex].inventoryData.Rows[Position.y].Cells[Position.x];
             
             item.ObjectType = ObjectType.Laser;
-            LaserData data = new LaserData
+            item.LaserObject = new LaserData
             {
                 Position = Position,
                 WorldPosition = WorldPosition,
                 Rotation = Rotation,
                 LaserColor = LaserColor
             };
-
-            item.LaserObject = data;
         }
 
         private void UpdateMirrorData(Vector2Int Position, Vector3 WorldPosition, Vector3 Rotation, MirrorType MirrorType, bool IsOnGrid, bool IsOnInventory)
@@ -350,30 +346,26 @@ namespace Scrpts.Game_Level
         {
             var item = GameLevelDatas[GameLevelIndex].gridData.Rows[Position.y].Cells[Position.x];
             item.ObjectType = ObjectType.Mirror;
-            MirrorData data = new MirrorData
+            item.MirrorObject = new MirrorData
             {
                 Position = Position,
                 WorldPosition = WorldPosition,
                 Rotation = Rotation,
                 MirrorType = MirrorType
             };
-
-            item.MirrorObject = data;
         }
 
         private void UpdateMirrorDataInventory(Vector2Int Position, Vector3 WorldPosition, Vector3 Rotation, MirrorType MirrorType)
         {
             var item = GameLevelDatas[GameLevelIndex].inventoryData.Rows[Position.y].Cells[Position.x];
             item.ObjectType = ObjectType.Mirror;
-            MirrorData data = new MirrorData
+            item.MirrorObject = new MirrorData
             {
                 Position = Position,
                 WorldPosition = WorldPosition,
                 Rotation = Rotation,
                 MirrorType = MirrorType
             };
-
-            item.MirrorObject = data;
         }
     }
 }
